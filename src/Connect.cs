@@ -105,8 +105,6 @@ namespace VShtmlhelp {
 			if(executeOption == vsCommandExecOption.vsCommandExecOptionDoDefault) {
 				if(commandName == "VShtmlhelp.Connect.VShtmlhelp") {
                     HelpDialog dlg = new HelpDialog();
-                    // The wrapper is filled in but not passed to ShowDialog, so the dialog is not
-                    // parented to the IDE main window.
                     WinWrapper wrap = new WinWrapper();
                     wrap.applicationObject = this.applicationObject;
                     dlg.dteApplication = this.applicationObject;
@@ -118,7 +116,7 @@ namespace VShtmlhelp {
                     else{
                         // HelpDialog_Load reads the solution path, so the dialog is shown only
                         // when a solution is open.
-                        dlg.ShowDialog();
+                        dlg.ShowDialog(wrap);
                     }
 					handled = true;
 					return;

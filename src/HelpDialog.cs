@@ -567,7 +567,7 @@ namespace VShtmlhelp
 						// Throws when the resource is missing, because GetManifestResourceStream
 						// then returns null.
 						System.Drawing.Image image =System.Drawing.Image.FromStream(assembly.GetManifestResourceStream(assembly.GetName().Name + "." + name));
-						image.Save(fileImage);
+						image.Save(fileImage.Replace('\\', Path.DirectorySeparatorChar));
 					}
 				}
 
