@@ -85,7 +85,7 @@ namespace VShtmlhelp.Tests {
 
 			string help = Path.Combine(folder, "HtmlHelp");
 			Assert.Equal("kept", File.ReadAllText(Path.Combine(help, "htmlhelp.css")));
-			Assert.Equal(new[] { "index.htm", "mainpage.htm", "toppage.htm" }, new[] { "index.htm", "mainpage.htm", "toppage.htm" }.Where(file => File.Exists(Path.Combine(help, file))));
+			Assert.All(new[] { "index.htm", "mainpage.htm", "toppage.htm" }, file => Assert.True(File.Exists(Path.Combine(help, file)), file));
 			Assert.Equal(7, Directory.GetFiles(Path.Combine(help, "images"), "*.gif").Length);
 
 			string left = File.ReadAllText(Path.Combine(help, "leftpage.htm"));

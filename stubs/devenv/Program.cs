@@ -17,9 +17,10 @@ namespace devenv {
 			connect.OnConnection(dte, ext_ConnectMode.ext_cm_UISetup, new AddIn(connect), ref custom);
 			connect.OnStartupComplete(ref custom);
 
-			foreach (Command control in dte.CommandBars["Tools"].Controls)
+			Microsoft.Office.Core.CommandBar tools = dte.CommandBars["Tools"];
+			foreach (Command control in tools.Controls)
 				Console.WriteLine("Tools > " + control.Name);
-			dte.ExecuteCommand(dte.CommandBars["Tools"].Controls[0].Name, "");
+			dte.ExecuteCommand(tools.Controls[0].Name, "");
 
 			connect.OnBeginShutdown(ref custom);
 			connect.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
