@@ -118,6 +118,7 @@ namespace VShtmlhelp {
                         // when a solution is open.
                         dlg.ShowDialog(wrap);
                     }
+                    dlg.Dispose();
 					handled = true;
 					return;
 				}

@@ -400,8 +400,9 @@ namespace VShtmlhelp
 				}
 		
 				filesTrv.ExpandAll();
-				// Throws when no namespace was found, because Nodes is then empty.
-				filesTrv.SelectedNode = filesTrv.Nodes[0];
+				// Nodes is empty when no namespace was found.
+				if(filesTrv.Nodes.Count > 0)
+					filesTrv.SelectedNode = filesTrv.Nodes[0];
 			}
 			
 		/// <summary>
@@ -490,6 +491,7 @@ namespace VShtmlhelp
 					StreamWriter sw = new StreamWriter(fsLeft);
 					// Console.SetOut points Console output at this writer; all output in this
 					// method goes through sw directly.
+					TextWriter console = Console.Out;
 					Console.SetOut(sw);
 					
 					sw.Write(HTMLHEADER, "htmlhelp leftframe", "");
@@ -503,6 +505,7 @@ namespace VShtmlhelp
 					sw.Write(TAGBODY);
 					sw.Write(TAGHTML);
 					sw.Close();
+					Console.SetOut(console);
 
 					// Opens index.htm inside the IDE after the frame pages have been written.
 					dteApplication.ExecuteCommand("View.URL", htmlHelpPath + @"\index.htm");
@@ -566,8 +569,11 @@ namespace VShtmlhelp
 					{
 						// Throws when the resource is missing, because GetManifestResourceStream
 						// then returns null.
-						System.Drawing.Image image =System.Drawing.Image.FromStream(assembly.GetManifestResourceStream(assembly.GetName().Name + "." + name));
+						Stream stream = assembly.GetManifestResourceStream(assembly.GetName().Name + "." + name);
+						System.Drawing.Image image =System.Drawing.Image.FromStream(stream);
 						image.Save(fileImage.Replace('\\', Path.DirectorySeparatorChar));
+						image.Dispose();
+						stream.Close();
 					}
 				}
 
@@ -585,9 +591,12 @@ namespace VShtmlhelp
 						StreamReader srFile = new StreamReader(assembly.GetManifestResourceStream(assembly.GetName().Name + "." + name));
 						FileStream fs = new FileStream(strFile, FileMode.Create);
 						StreamWriter sw = new StreamWriter(fs);
+						TextWriter console = Console.Out;
 						Console.SetOut(sw);
 						sw.Write(srFile.ReadToEnd());
 						sw.Close();
+						srFile.Close();
+						Console.SetOut(console);
 
 					} 
 				}
@@ -656,6 +665,7 @@ namespace VShtmlhelp
 					
 					FileStream fsRight = new FileStream("classes" + @"\" + classFileNameStr, FileMode.Create);
 					StreamWriter sw = new StreamWriter(fsRight);
+					TextWriter console = Console.Out;
 					Console.SetOut(sw);					
 					
 					sw.Write(HTMLHEADER, fullClassName, "../");
@@ -744,6 +754,7 @@ namespace VShtmlhelp
 					sw.Write(TAGBODY);
 					sw.Write(TAGHTML);
 					sw.Close();
+					Console.SetOut(console);
 				}
 
 			private string SearchAndCut(string searchStr, string startStr, string endStr)
@@ -775,9 +786,8 @@ namespace VShtmlhelp
 					// an empty string.
 					for (int j = c2At; j > c1At + 1; j--)
 					{
-						// Split treats "'///" as a set of separators, so the text after the last
-						// apostrophe or slash on the line is kept.
-						string[] temp2 = searchArray[j-1].Split("'///".ToCharArray());
+						// The text after the first "///" or "'''" comment marker on the line is kept.
+						string[] temp2 = searchArray[j-1].Split(new string[] {"///", "'''"}, 2, StringSplitOptions.None);
 						string categoriesTemp = temp2[temp2.Length - 1];
 						// Lines are walked from the bottom and inserted at the front, so they keep
 						// their order and are joined without a separator.

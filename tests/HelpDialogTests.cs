@@ -16,9 +16,7 @@ namespace VShtmlhelp.Tests {
 		readonly _DTE dte;
 
 		public HelpDialogTests() {
-			Console.SetOut(ide);
 			dte = new _DTE();
-			Console.SetOut(stdout);
 			Ide.Connect(dte, ext_ConnectMode.ext_cm_UISetup);
 		}
 
@@ -37,19 +35,22 @@ namespace VShtmlhelp.Tests {
 		void Open(bool withProjects) {
 			Write("Demo.sln", "Project(\"{2150E333-8FDC-42A3-9474-1A3956D46DE8}\") = \"Docs\", \"Docs\", \"{1}\"\nEndProject\n" + (withProjects ?
 				"Project(\"{9A19103F-16F7-4668-BE54-9A1E7A4F7556}\") = \"Alpha\", \"Alpha\\Alpha.csproj\", \"{2}\"\nEndProject\n" +
-				"Project(\"{9A19103F-16F7-4668-BE54-9A1E7A4F7556}\") = \"Beta\", \"Beta\\Beta.csproj\", \"{3}\"\nEndProject\n" : ""));
+				"Project(\"{9A19103F-16F7-4668-BE54-9A1E7A4F7556}\") = \"Beta\", \"Beta\\Beta.csproj\", \"{3}\"\nEndProject\n" +
+				"Project(\"{9A19103F-16F7-4668-BE54-9A1E7A4F7556}\") = \"Gamma\", \"Gamma\\Gamma.csproj\", \"{4}\"\nEndProject\n" : ""));
 			Write("Alpha/Alpha.csproj", "");
 			Write("Alpha/Shapes.cs", "namespace Alpha.Shapes {\n" +
 				"    /// <summary>\n    /// A circle.\n    /// </summary>\n    /// <remarks>\n    /// Circles are round.\n    /// </remarks>\n" +
 				"    public class Circle : Shape, System.IDisposable {\n        int radius;\n" +
 				"        public Circle(int r) { radius = r; }\n" +
-				"        /// <summary>\n        /// The area.\n        /// </summary>\n        public override double Area() { return 3; }\n" +
+				"        /// <summary>\n        /// The circle's area, pi/4 of d squared.\n        /// </summary>\n        public override double Area() { return 3; }\n" +
 				"        public void Dispose() { }\n    }\n" +
 				"    class Shape { public virtual double Area() { return 0; } }\n}\n");
 			Write("Alpha/Model/Store.cs", "namespace Alpha.Data { public class Store { } }");
 			Write("Alpha/Model/Deep/Hidden.cs", "namespace Alpha.Deep { public class Hidden { } }");
 			Write("Beta/Beta.csproj", "");
 			Write("Beta/Tool.cs", "namespace Beta { public class Tool { } }");
+			Write("Gamma/Gamma.csproj", "");
+			Write("Gamma/Loose.cs", "public class Loose { }");
 			dte.Solution.Open(Path.Combine(folder, "Demo.sln"));
 		}
 
@@ -68,11 +69,13 @@ namespace VShtmlhelp.Tests {
 				ListBox projects = (ListBox)dialog.Controls["projectsLst"];
 				Assert.Equal(dte.Solution.FullName, dialog.Controls["solutionNameLbl"].Text);
 				Assert.Equal(folder, dialog.Controls["saveTbx"].Text);
-				Assert.Equal(new[] { "Alpha", "Beta" }, projects.Items.Cast<string>());
+				Assert.Equal(new[] { "Alpha", "Beta", "Gamma" }, projects.Items.Cast<string>());
 				Assert.Equal(new[] { "Alpha.Data: Store", "Alpha.Shapes: Circle Shape" }, Tree(dialog));
 
 				projects.SelectedIndex = 1;
 				Assert.Equal(new[] { "Beta: Tool" }, Tree(dialog));
+				projects.SelectedIndex = 2;
+				Assert.Empty(Tree(dialog));
 				dialog.Close();
 			});
 		}
@@ -81,6 +84,7 @@ namespace VShtmlhelp.Tests {
 		public void BuildWritesThePagesKeepsTheStylesheetAndOpensIndex() {
 			Write("HtmlHelp/htmlhelp.css", "kept");
 			Open(true);
+			Console.SetOut(ide);
 			Use(dialog => ((Button)dialog.Controls["buildBtn"]).PerformClick());
 
 			string help = Path.Combine(folder, "HtmlHelp");
@@ -98,7 +102,7 @@ namespace VShtmlhelp.Tests {
 			Assert.Contains("Base Classes: </SPAN>Shape</DIV>", circle);
 			Assert.Contains("Remarks: </SPAN> Circles are round.</DIV>", circle);
 			Assert.Equal(new[] { "Circle", "Area", "Dispose" }, circle.Split(new[] { "<TD valign=\"top\" CLASS=\"TableLightGreen\">" }, 0).Skip(1).Select(row => row.Split('<')[0]));
-			Assert.Contains("<strong>        public override double Area() { return 3; }</strong><br> The area.<br>", circle);
+			Assert.Contains("<strong>        public override double Area() { return 3; }</strong><br> The circle's area, pi/4 of d squared.<br>", circle);
 			Assert.Contains("Access: </SPAN></DIV>", File.ReadAllText(Path.Combine(help, "classes", "Class3.HTM")));
 
 			Assert.Equal("View.URL " + folder + "\\HtmlHelp\\index.htm", ide.ToString().Trim());

@@ -4,7 +4,6 @@ namespace EnvDTE {
 	using System;
 	using System.Collections;
 	using System.Collections.Generic;
-	using System.IO;
 	using System.Runtime.InteropServices;
 	using Microsoft.Office.Core;
 
@@ -26,8 +25,6 @@ namespace EnvDTE {
 	}
 
 	public class _DTE {
-		// The add-in points Console.Out at its pages and closes them, so the IDE keeps its own.
-		readonly TextWriter output = Console.Out;
 		public readonly Commands Commands = new Commands();
 		public readonly _CommandBars CommandBars = new _CommandBars();
 		public readonly Solution Solution = new Solution();
@@ -35,7 +32,7 @@ namespace EnvDTE {
 
 		public void ExecuteCommand(string commandName, string commandArgs) {
 			if (commandName == "View.URL") {
-				output.WriteLine("View.URL " + commandArgs);
+				Console.WriteLine("View.URL " + commandArgs);
 				return;
 			}
 			Command command = Commands.named[commandName];
