@@ -43,7 +43,7 @@ namespace VShtmlhelp {
 					Command command = commands.AddNamedCommand(addInInstance, "VShtmlhelp", "VShtmlhelp", "Executes the command for VShtmlhelp", true, 59, ref contextGUIDS, (int)vsCommandStatus.vsCommandStatusSupported + (int)vsCommandStatus.vsCommandStatusEnabled);
 
 					//Add a control for the command to the tools menu:
-					CommandBar oToolsMenuBar = (CommandBar)commandBars["Tools"];
+					CommandBar oToolsMenuBar = commandBars["Tools"];
 					// Position 1 puts the control first on the Tools menu.
 					command.AddControl(oToolsMenuBar, 1);
 				} catch (System.Exception) {
@@ -86,7 +86,7 @@ namespace VShtmlhelp {
 				// The full command name is the ProgId followed by the name given to
 				// AddNamedCommand.
 				if(commandName == "VShtmlhelp.Connect.VShtmlhelp") {
-					status = (vsCommandStatus)vsCommandStatus.vsCommandStatusSupported|vsCommandStatus.vsCommandStatusEnabled;
+					status = vsCommandStatus.vsCommandStatusSupported|vsCommandStatus.vsCommandStatusEnabled;
 				}
 			}
 		}
@@ -137,8 +137,7 @@ namespace VShtmlhelp {
                 get
                 {
                     // HWnd is read on every access, so the handle follows the current main window.
-                    IntPtr handle = new System.IntPtr(this.applicationObject.MainWindow.HWnd);
-                    return handle;
+                    return new System.IntPtr(this.applicationObject.MainWindow.HWnd);
                 }
             }
         }
