@@ -255,16 +255,15 @@ namespace VShtmlhelp
 		/// </summary>
 			private void HelpDialog_Load(object sender, System.EventArgs e)
 			{
-				EnvDTE.Solution solution1;
-				solution1 = dteApplication.Solution;
+				EnvDTE.Solution solution = dteApplication.Solution;
 
-				solutionNameLbl.Text = solution1.FullName;
+				solutionNameLbl.Text = solution.FullName;
 
 				//list the solution projects
-				LoadSolutionProjects(solution1);
+				LoadSolutionProjects(solution);
 
 				//get the current solution file path and store it in a textbox
-				string strFsoSolution = solution1.FullName;
+				string strFsoSolution = solution.FullName;
 				// Splits on backslashes so the last element is the solution file name.
 				string[] strFsoName = strFsoSolution.Split("\\".ToCharArray());
 				string strFsoLastNode = strFsoName[strFsoName.Length-1];
@@ -382,10 +381,10 @@ namespace VShtmlhelp
 						// code files nested more deeply are skipped.
 						if(projItem.ProjectItems.Count >0)
 						{
-							ProjectItem project1 = projItem;
-							for(int j=1;j<=project1.ProjectItems.Count ;j++)
+							ProjectItem folderItem = projItem;
+							for(int j=1;j<=folderItem.ProjectItems.Count ;j++)
 							{
-								projItem = project1.ProjectItems.Item(j);
+								projItem = folderItem.ProjectItems.Item(j);
 
 								fileCode = projItem.FileCodeModel;
 					
@@ -461,17 +460,17 @@ namespace VShtmlhelp
 			/// </summary>			
 				private int NameSpaceNode(string nameSpace, TreeView filesTrv)
 				{
-					int setDefUse = -1;
+					int nodeIndex = -1;
 
 					// With duplicate names the last match wins; the tree is kept free of
 					// duplicates by the caller.
 					for(int i=0 ; i<filesTrv.Nodes.Count ; i++ )
 					{
 						if(filesTrv.Nodes[i].Text == nameSpace)
-							setDefUse = i;
+							nodeIndex = i;
 					}
 
-					return setDefUse;
+					return nodeIndex;
 				}
 
 			/// <summary>
@@ -759,7 +758,7 @@ namespace VShtmlhelp
 
 			private string SearchAndCut(string searchStr, string startStr, string endStr)
 			{
-				int c1At = 0, c2At =0;
+				int startLine = 0, endLine =0;
 				string[] searchArray;
 				string comment="";
 
@@ -773,25 +772,24 @@ namespace VShtmlhelp
 						if (searchArray[i].IndexOf(startStr) > -1)
 						{
 							// When a tag appears more than once, the last line holding it is used.
-							c1At = i;
+							startLine = i;
 						}
 						if (searchArray[i].IndexOf(endStr) > -1)
 						{
-							c2At = i;
+							endLine = i;
 						}
 					} 
 
 					// Only lines strictly between the start tag line and the end tag line are
 					// kept, so text on the same line as a tag is dropped; tags on one line yield
 					// an empty string.
-					for (int j = c2At; j > c1At + 1; j--)
+					for (int j = endLine; j > startLine + 1; j--)
 					{
 						// The text after the first "///" or "'''" comment marker on the line is kept.
-						string[] temp2 = searchArray[j-1].Split(new string[] {"///", "'''"}, 2, StringSplitOptions.None);
-						string categoriesTemp = temp2[temp2.Length - 1];
+						string[] lineParts = searchArray[j-1].Split(new string[] {"///", "'''"}, 2, StringSplitOptions.None);
 						// Lines are walked from the bottom and inserted at the front, so they keep
 						// their order and are joined without a separator.
-						comment = comment.Insert(0, categoriesTemp);
+						comment = comment.Insert(0, lineParts[lineParts.Length - 1]);
 					}
 				
 				}
