@@ -662,7 +662,7 @@ namespace VShtmlhelp
 					
 					// Write the topic (header and table for filename)
 					
-					FileStream fsRight = new FileStream("classes" + @"\" + classFileNameStr, FileMode.Create);
+					FileStream fsRight = new FileStream(classDir + @"\" + classFileNameStr, FileMode.Create);
 					StreamWriter sw = new StreamWriter(fsRight);
 					TextWriter console = Console.Out;
 					Console.SetOut(sw);					
